@@ -701,6 +701,14 @@ namespace ProfiMonitor
 		}
 
 		/// <summary>
+		/// Command byte of the cyclic command area.
+		/// </summary>
+		public enum IndexType
+		{
+			subparm = 1
+		}
+
+		/// <summary>
 		/// Holds one read or write request; the worker thread moves it through State and fills in
 		/// Result and IValue.
 		/// </summary>
@@ -713,6 +721,15 @@ namespace ProfiMonitor
 				WaitResult,
 				GetResult,
 				CleanUp
+			}
+
+			/// <summary>
+			/// Device result codes in the command status byte (0 idle, 0x80 busy).
+			/// </summary>
+			public enum ResultType
+			{
+				ok = 0x81,
+				warning = 0x82
 			}
 
 			public CmdState	State;
