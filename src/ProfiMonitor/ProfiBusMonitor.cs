@@ -200,6 +200,11 @@ namespace ProfiMonitor
 			// Stops the worker loop; Join then waits up to one 200 ms receive timeout plus any
 			// frame still being handled.
 			RunThread = false;
+			if (th != null)
+			{
+				th.Join();
+				th = null;
+			}
 			if (sp != null)
 			{
 				try
@@ -211,12 +216,6 @@ namespace ProfiMonitor
 				}
 			    sp.Dispose();
 			    sp = null;
-			}
-
-			if (th != null)
-			{
-				th.Join();
-				th = null;
 			}
 		}
 		/// <summary>
