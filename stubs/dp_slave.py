@@ -62,8 +62,9 @@ class Slave:
             area[2] = 0x80
             return area
         if not self.done:
-            register = index - 48 if index >= 64 else index
+            register = index
             if index >= 64:
+                register = index - 48
                 self.registers[register] = value
             self.value = self.registers[register]
             self.done = True

@@ -11,7 +11,6 @@ namespace APISerialPort
 	public class SerialPort
 	{
 		private System.IO.Ports.SerialPort port;
-		private Thread readThread;
 
 		public event SerialReceivedEventHandler ReceivedEvent;
 
@@ -46,7 +45,7 @@ namespace APISerialPort
 		public void Open()
 		{
 			port.Open();
-			readThread = new Thread(new ThreadStart(ReadThread));
+			Thread readThread = new Thread(new ThreadStart(ReadThread));
 			readThread.IsBackground = true;
 			readThread.Start();
 		}
