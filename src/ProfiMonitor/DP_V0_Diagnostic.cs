@@ -86,15 +86,16 @@ namespace ProfiMonitor
             sb.Append(",sa=");
             sb.Append((src[5] & 0x7F).ToString());
 
-            if ((src[9] & 0x02) != 0)
+            // A request has no data, so byte 9 is its checksum.
+            if (src.Length > 11 && (src[9] & 0x02) != 0)
                 sb.Append(", Station is not ready");
 
-            // The ident number is printed only when the frame reaches at least byte 15.
-            if (src.Length > 15)
+            // The ident number is data bytes 5 and 6, printed only when the frame holds both.
+            if (src.Length > 16)
             {
                 sb.Append("Ident=");
-                sb.Append(src[14].ToString("X"));
-                sb.Append(src[15].ToString("X2"));
+                sb.Append(src[13].ToString("X"));
+                sb.Append(src[14].ToString("X2"));
             }
 
             sb.Append(')');

@@ -29,9 +29,10 @@ namespace ProfiMonitor
 
 		/// <summary>
 		/// Fills in the frame framing: for 0x68 frames the length is the total size minus 6 (start,
-		/// two length bytes, start, checksum, end), the checksum is the byte sum from position 4 up
-		/// to the byte before the end byte, and the last byte is 0x16. Example: a 12-byte frame
-		/// gets length 6, and its checksum over bytes 4..9 goes into byte 10.
+		/// two length bytes, start, checksum, end), the checksum is the byte sum from position 4
+		/// (position 1 in the other frames) up to the byte before the end byte, and the last byte
+		/// is 0x16. Example: a 12-byte frame gets length 6, and its checksum over bytes 4..9 goes
+		/// into byte 10.
 		/// </summary>
 		protected void  MakePacket(byte sd)
 		{
@@ -46,7 +47,7 @@ namespace ProfiMonitor
 				if ( src.Length > 1 )
 					src[src.Length - 1] = 0x16;
 				byte	checksum = 0;
-				int		pos = 4;
+				int		pos = (sd == 0x68) ? 4 : 1;
 				while (pos < src.Length - 2)
 				{
 					checksum += src[pos++];
