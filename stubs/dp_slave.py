@@ -7,6 +7,7 @@ It answers DP-V0 frames: diagnostic, parameterization, configuration and data ex
 one record of computed weights per configured channel and the cyclic command area
 (index < 64 reads a register, index >= 64 writes register index - 48).
 Each command executed is printed as one line: "cmd C index I value V", V the register's value.
+After SIGUSR1 it acts as a device that never returns to idle: it keeps reporting the last result.
 
 Usage: python3 stubs/dp_slave.py LINK_PATH
 """
@@ -35,6 +36,7 @@ class Slave:
         self.command = None      # (cmd, index, value) of the request in progress
         self.done = False
         self.value = 0
+        self.hold = False
         self.started = time.time()
 
     def diagnostic(self, da, sa):
@@ -54,6 +56,8 @@ class Slave:
         cmd, index = out[2], out[3]
         value = struct.unpack(">i", bytes(out[4:8]))[0]
         area = [out[0], out[1], 0, index, 0, 0, 0, 0]
+        if cmd == 0 and self.hold and self.command:
+            cmd, index, value = self.command
         if cmd == 0:
             self.command = None
             return area
@@ -135,6 +139,7 @@ def main():
     os.symlink(os.ttyname(slave), link)
     signal.signal(signal.SIGTERM, lambda *args: sys.exit(0))
     device = Slave()
+    signal.signal(signal.SIGUSR1, lambda *args: setattr(device, "hold", True))
     buf = bytearray()
     try:
         while True:

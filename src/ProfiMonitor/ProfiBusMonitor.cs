@@ -81,13 +81,14 @@ namespace ProfiMonitor
 				CyclicOut[3] = (byte)Index;
 				CyclicOut[2] = (byte)Cmd;
 				CurrentCmdValue = vData;
-				// First signal means the result arrived; the second wait blocks until the device
-				// reports command byte 0 again, so the next request starts from an idle slot. That
-				// second wait has no timeout.
+				// First signal means the result arrived; the second wait, with the same timeout,
+				// waits until the device reports command byte 0 again, so the next request starts
+				// from an idle slot.
 				if (CmdEvent.WaitOne(1000))
 				{
 					vData = CurrentCmdValue;
-					CmdEvent.WaitOne();
+					if (!CmdEvent.WaitOne(1000))
+						CmdEvent.Reset();
 				}
 				else
 				{
@@ -128,7 +129,8 @@ namespace ProfiMonitor
 				if (CmdEvent.WaitOne(500))
 				{
 					vData = CurrentCmdValue;
-					CmdEvent.WaitOne();
+					if (!CmdEvent.WaitOne(500))
+						CmdEvent.Reset();
 				}
 				else
 				{
@@ -181,7 +183,8 @@ namespace ProfiMonitor
 			CyclicOut = new byte[8 + LdmCount];
 
 			// The thread starts last because it uses the port, events, queue and buffers created
-			// above.
+			// above. RunThread is set before it, so a ShutDown at any time stops it.
+			RunThread = true;
 			th.Start();
 		}
 		public ProfiBusMonitor(string PortName, int BaudRate, int ProfibusAddr, byte LdmCount, bool ReducedPacket)
@@ -231,7 +234,6 @@ namespace ProfiMonitor
 			sp.DtrEnable = true;
 			sp.ReceivedEvent += new SerialReceivedEventHandler(sp_ReceivedEvent);
 			sp.Open();
-			RunThread = true;
 			while (RunThread)
 			{
 				// Runs when a frame is received. If 200 ms pass with nothing received, the timeout
@@ -333,24 +335,26 @@ namespace ProfiMonitor
 										// that byte is no longer 0x80 (busy), and afterwards
 										// CmdEvent is signalled again once the device returns to
 										// 0.
-										if (CurrentCmdValue != null && src.Length >= CyclicIn.Length)
+										// Read once: a caller that times out clears CurrentCmdValue.
+										ValueData	cmdValue = CurrentCmdValue;
+										if (cmdValue != null && src.Length >= CyclicIn.Length)
 										{
 											//Extended Commands
 											Array.Copy(src, CyclicIn, 8);
-											switch (CurrentCmdValue.State)
+											switch (cmdValue.State)
 											{
 												case ValueData.CmdState.Setup:
 													if (CyclicIn[2] != 0)
-														CurrentCmdValue.State = ValueData.CmdState.WaitResult;
+														cmdValue.State = ValueData.CmdState.WaitResult;
 													break;
 												case ValueData.CmdState.WaitResult:
 													if (CyclicIn[2] != 0x80)
 													{
-														CurrentCmdValue.State = ValueData.CmdState.GetResult;
+														cmdValue.State = ValueData.CmdState.GetResult;
 														// Result bytes 4..7 are big-endian; for example
 														// bytes 00 00 01 2C give 300.
-														CurrentCmdValue.IValue = (CyclicIn[4] << 24) | (CyclicIn[5] << 16) | (CyclicIn[6] << 8) | CyclicIn[7];
-														CurrentCmdValue.Result = CyclicIn[2];
+														cmdValue.IValue = (CyclicIn[4] << 24) | (CyclicIn[5] << 16) | (CyclicIn[6] << 8) | CyclicIn[7];
+														cmdValue.Result = CyclicIn[2];
 														// Clears the request so the device goes idle, which
 														// the default case below detects.
 														CyclicOut[2] = CyclicOut[3] = 0;
@@ -447,7 +451,7 @@ namespace ProfiMonitor
 					}
 				}
 			}
-			// ShutDown may already have closed and cleared sp, so errors here are ignored.
+			// ShutDown waits for this thread before it touches sp; errors on closing are ignored.
 			try
 			{
 				sp.Close();
@@ -693,6 +697,9 @@ namespace ProfiMonitor
 		public override string ToString()
 		{
 			StringBuilder	sb = new StringBuilder("PROFI:");
+			// After ShutDown there is no port to name.
+			if (sp == null)
+				return sb.ToString();
 			sb.Append(sp.PortName);
 			sb.Append(',');
 			sb.Append(sp.BaudRate.ToString());

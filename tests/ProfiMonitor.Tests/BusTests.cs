@@ -1,4 +1,5 @@
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ProfiMonitor.Tests
@@ -29,6 +30,16 @@ namespace ProfiMonitor.Tests
 		}
 
 		[Fact]
+		public void ShutDownRightAfterStartStopsTheWorker()
+		{
+			using (StandIn slave = new StandIn())
+			{
+				ProfiBusMonitor monitor = new ProfiBusMonitor(slave.Path, 3000000, 3, 2, false);
+				Assert.True(Task.Run(() => monitor.ShutDown()).Wait(5000));
+			}
+		}
+
+		[Fact]
 		public void SetValueThenGetValueGivesTheValueBack()
 		{
 			using (StandIn slave = new StandIn())
@@ -42,6 +53,23 @@ namespace ProfiMonitor.Tests
 				Assert.Equal(0x81, set.Result);
 				Assert.Equal(0x81, get.Result);
 				Assert.Equal(-1234, get.IValue);
+				monitor.ShutDown();
+			}
+		}
+
+		[Fact]
+		public void DeviceThatNeverReturnsToIdleBlocksNoRequest()
+		{
+			using (StandIn slave = new StandIn())
+			{
+				ProfiBusMonitor monitor = new ProfiBusMonitor(slave.Path, 3000000, 3, 2, false);
+				Assert.True(StandIn.Until(() => monitor.LoopCounter > 0, 5000));
+
+				slave.Signal("USR1");
+				Task<ProfiBusMonitor.ValueData> get = Task.Run(() => { monitor.SetValue(1, 70, 7); return monitor.GetValue(1, 22); });
+				Assert.True(get.Wait(5000));
+				Assert.Equal(0x81, get.Result.Result);
+				Assert.Equal(7, get.Result.IValue);
 				monitor.ShutDown();
 			}
 		}
