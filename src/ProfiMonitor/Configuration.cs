@@ -46,9 +46,17 @@ namespace ProfiMonitor
                     conFileInfo = new FileInfo(ConFileStr.ToString());
                     if (conFileInfo.Exists)
                     {
-                        // Doc is already set here, so if Load throws on a malformed file, later
-                        // calls skip loading and return null.
-                        Doc.Load(conFileInfo.FullName);
+                        // A malformed file leaves no empty Doc behind, so each later call throws
+                        // the same load error instead of returning null.
+                        try
+                        {
+                            Doc.Load(conFileInfo.FullName);
+                        }
+                        catch
+                        {
+                            Doc = null;
+                            throw;
+                        }
                     }
                     else
                     {
