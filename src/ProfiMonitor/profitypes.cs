@@ -15,7 +15,7 @@ namespace ProfiMonitor
 		public const ushort	CONFIGURATION		= 0x3e3e;
 		public const ushort	PROFIBUS_DP_DATA	= 0x7f7f;
 
-		public const ushort	SHORT_ACKNOWLEGDE	= 0xe5;
+		public const ushort	SHORT_ACKNOWLEDGE	= 0xe5;
 		public const ushort	FDL_REQUEST			= 0x10;
 	}
 }
