@@ -90,7 +90,7 @@ namespace ProfiMonitor
         {
             StringBuilder sb = new StringBuilder();
 
-            if (FrameType == 0x3E3E)
+            if (FrameType == profitypes.CONFIGURATION)
                 sb.Append("Configuration");
 
             sb.Append("(da=");

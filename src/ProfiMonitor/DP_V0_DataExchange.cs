@@ -52,7 +52,7 @@ namespace ProfiMonitor
         public override ushort FrameType
         {
             // Fixed value, because this frame has no address extension bytes to form a type from.
-            get { return 0x7F7F; }
+            get { return profitypes.PROFIBUS_DP_DATA; }
         }
 
         #region Overrides/Implementations

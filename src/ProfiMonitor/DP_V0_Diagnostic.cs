@@ -75,9 +75,9 @@ namespace ProfiMonitor
         {
             StringBuilder sb = new StringBuilder();
 
-            if (FrameType == 0x3C3E)
+            if (FrameType == profitypes.DIAGNOSTIC_REQUEST)
                 sb.Append("Diagnostic Request");
-            if (FrameType == 0x3E3C)
+            if (FrameType == profitypes.DIAGNOSTIC_RESPONSE)
                 sb.Append("Diagnostic Response");
 
             sb.Append("(da=");

@@ -62,7 +62,7 @@ namespace ProfiMonitor
         {
             StringBuilder sb = new StringBuilder();
 
-            if (FrameType == 0x3D3E)
+            if (FrameType == profitypes.PARAMETERIZATION)
                 sb.Append("Parameterization");
 
             sb.Append("(da=");

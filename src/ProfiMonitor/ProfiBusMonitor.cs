@@ -261,9 +261,7 @@ namespace ProfiMonitor
 							{
 								case 1:
 								{
-									// 0x3e3c is DIAGNOSTIC_RESPONSE and 0xe5 is the short
-									// acknowledge, as listed in profitypes.
-									if (fb.FrameType == 0x3e3c)
+									if (fb.FrameType == profitypes.DIAGNOSTIC_RESPONSE)
 									{
 										DP_V0_Parameterization	cmd_prm = new DP_V0_Parameterization(profibusAddr, LocalAddr, ldmCount);
 										sp.Write(cmd_prm.ToByteArray());
@@ -273,7 +271,7 @@ namespace ProfiMonitor
 								break;
 								case 2:
 								{
-									if (fb.FrameType == 0xe5)
+									if (fb.FrameType == profitypes.SHORT_ACKNOWLEDGE)
 									{
 										DP_V0_Configuration	cmd_cfg = new DP_V0_Configuration(profibusAddr, LocalAddr, ldmCount);
 										sp.Write(cmd_cfg.ToByteArray());
@@ -289,7 +287,7 @@ namespace ProfiMonitor
 								break;
 								case 3:
 								{
-									if (fb.FrameType == 0xe5)
+									if (fb.FrameType == profitypes.SHORT_ACKNOWLEDGE)
 									{
 										//Configuration OK
 										DP_V0_Diagnostic	cmd_diag = new DP_V0_Diagnostic(profibusAddr, LocalAddr, reducedPacket);
@@ -307,7 +305,7 @@ namespace ProfiMonitor
 								break;
 								case 4:
 								{
-									if (fb.FrameType == 0x3e3c)
+									if (fb.FrameType == profitypes.DIAGNOSTIC_RESPONSE)
 									{
 										//Diagnostic OK, send DataExchange
 										DP_V0_DataExchange	cmd_dxc = new DP_V0_DataExchange(profibusAddr, LocalAddr, CyclicOut);
@@ -325,7 +323,7 @@ namespace ProfiMonitor
 								break;
 								case 16:
 								{
-									if (fb.FrameType == 0x7f7f)
+									if (fb.FrameType == profitypes.PROFIBUS_DP_DATA)
 									{
 										LoopCounter++;
 										DataOut = (DP_V0_DataExchange)fb;
@@ -391,7 +389,7 @@ namespace ProfiMonitor
 									}
 									else
 									{
-										if (fb.FrameType == 0x3e3c)
+										if (fb.FrameType == profitypes.DIAGNOSTIC_RESPONSE)
 										{
 											DP_V0_Diagnostic	diag = (DP_V0_Diagnostic)fb;
 											// A station that is not ready is parameterized again,

@@ -102,10 +102,10 @@ namespace ProfiMonitor
 							ushort	type = (ushort)((SrcData[7]<<8)|SrcData[8]);
 							switch (type)
 							{
-								case 0x3c3e:
+								case profitypes.DIAGNOSTIC_REQUEST:
 									result = new DP_V0_Diagnostic(SrcData);
 									break;
-								case 0x3e3c:
+								case profitypes.DIAGNOSTIC_RESPONSE:
 									result = new DP_V0_Diagnostic(SrcData);
 									break;
 								default:
@@ -253,25 +253,25 @@ namespace ProfiMonitor
 			StringBuilder	sb = new StringBuilder();
 			switch (FrameType)
 			{
-				case 0x3333:
+				case profitypes.PROFIBUS_DEFAULT:
 					sb.Append("PROFIBUS_DEFAULT");
 					break;
-				case 0x393e:
+				case profitypes.READ_OUTPUTS:
 					sb.Append("READ_OUTPUTS");
 					break;
-				case 0x3a3e:
+				case profitypes.GLOBAL_CONTROL:
 					sb.Append("GLOBAL_CONTROL");
 					break;
-				case 0x3c3e:
+				case profitypes.DIAGNOSTIC_REQUEST:
 					sb.Append("DIAGNOSTIC_REQUEST");
 					break;
-				case 0x3d3e:
+				case profitypes.PARAMETERIZATION:
 					sb.Append("PARAMETERIZATION");
 					break;
-				case 0x3e3c:
+				case profitypes.DIAGNOSTIC_RESPONSE:
 					sb.Append("DIAGNOSTIC_RESPONSE");
 					break;
-				case 0x3e3e:
+				case profitypes.CONFIGURATION:
 					sb.Append("CONFIGURATION");
 					break;
 				default:
@@ -301,7 +301,7 @@ namespace ProfiMonitor
 		{
 			get
 			{
-				return 0xe5;
+				return profitypes.SHORT_ACKNOWLEDGE;
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace ProfiMonitor
 		{
 			get
 			{
-				return 0x10;
+				return profitypes.FDL_REQUEST;
 			}
 		}
 
