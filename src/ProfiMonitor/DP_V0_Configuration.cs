@@ -19,8 +19,8 @@ namespace ProfiMonitor
                 src = new byte[14 + UnitCount * 2];
                 int i = 4;
 
-                src[i++] = (byte)((byte)da | (byte)0x80);
-                src[i++] = (byte)((byte)sa | (byte)0x80);
+                src[i++] = (byte)(da | 0x80);
+                src[i++] = (byte)(sa | 0x80);
                 src[i++] = 0x6D;
                 // Extension bytes give frame type 0x3E3E, the value that ToString looks for.
                 src[i++] = 0x3E;
@@ -45,8 +45,8 @@ namespace ProfiMonitor
                 src = new byte[14 + UnitCount * 2];
                 int i = 4;
 
-                src[i++] = (byte)((byte)da | (byte)0x80);
-                src[i++] = (byte)((byte)sa | (byte)0x80);
+                src[i++] = (byte)(da | 0x80);
+                src[i++] = (byte)(sa | 0x80);
                 src[i++] = 0x6D;
                 src[i++] = 0x3E;
                 src[i++] = 0x3E;

@@ -22,8 +22,8 @@ namespace ProfiMonitor
             int i = 4;
 
             // Clear bit 7 so the address does not mark an extension.
-            src[i++] = (byte)((byte)da & (byte)0x7F);
-            src[i++] = (byte)((byte)sa & (byte)0x7F);
+            src[i++] = (byte)(da & 0x7F);
+            src[i++] = (byte)(sa & 0x7F);
             src[i++] = 0x6D;
 
             Array.Copy(CyclicData, 0, src, i, CyclicData.Length);

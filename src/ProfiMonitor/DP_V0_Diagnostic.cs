@@ -29,8 +29,8 @@ namespace ProfiMonitor
 
             // Setting bit 7 on each address means an extension byte follows, here the service
             // access points at 7 and 8.
-            src[4] = (byte)((byte)da | (byte)0x80);
-            src[5] = (byte)((byte)sa | (byte)0x80);
+            src[4] = (byte)(da | 0x80);
+            src[5] = (byte)(sa | 0x80);
             src[6] = 0x6D;
             src[7] = 0x3C;
             src[8] = 0x3E;
