@@ -484,28 +484,16 @@ namespace ProfiMonitor
 						switch (bt)
 						{
 							case 0x10:
-								if (true)
-								{
-									ProfiState = 0x10;
-								}
+								ProfiState = 0x10;
 								break;
 							case 0x68:
-								if (true)
-								{
-									ProfiState = 0x20;
-								}
+								ProfiState = 0x20;
 								break;
 							case 0xA2:
-								if (true)
-								{
-									ProfiState = 0x30;
-								}
+								ProfiState = 0x30;
 								break;
 							case 0xdc:
-								if (true)
-								{
-									ProfiState = 0x40;
-								}
+								ProfiState = 0x40;
 								break;
 							case 0xe5:
 							lock (RxQueue)
