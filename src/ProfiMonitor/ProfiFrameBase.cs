@@ -335,8 +335,7 @@ namespace ProfiMonitor
 
 		public override string ToString ()
 		{
-			StringBuilder	sb = new StringBuilder("DP_V0_FDL_Request");
-			return sb.ToString ();
+			return "DP_V0_FDL_Request";
 		}
 	}
 }
