@@ -7,8 +7,8 @@ namespace ProfiMonitor
     {
         public DP_V0_Configuration(int da, int sa, int UnitCount)
         {
-            // reducedPacket is set only by the diagnostic constructor, so this object takes the
-            // first branch unless the base class sets it.
+            // reducedPacket is static and set by the diagnostic request constructor, so the
+            // worker's setting comes with the diagnostic request that it sends first.
             if (!reducedPacket)
             {
                 if (UnitCount < 1 || UnitCount > 14)

@@ -10,7 +10,8 @@ namespace ProfiMonitor
 	{
 		protected byte[]  src;
 		/// <summary>
-		/// This field is static and its setter does nothing, so ReducedPacket always reads false.
+		/// This field is static: the DP_V0_Diagnostic request constructor sets it for every frame,
+		/// and the ReducedPacket setter does nothing.
 		/// </summary>
 		protected static bool	reducedPacket = false;
 
