@@ -326,7 +326,7 @@ namespace ProfiMonitor
 									if (fb.FrameType == profitypes.PROFIBUS_DP_DATA)
 									{
 										LoopCounter++;
-										DataOut = (DP_V0_DataExchange)fb;
+										DataIn = (DP_V0_DataExchange)fb;
 										byte[]	src = fb.Data;
 										// Extended command handshake: Setup waits until the device
 										// echoes a nonzero command byte, WaitResult waits until
@@ -384,7 +384,7 @@ namespace ProfiMonitor
 										// Each reply is answered with the next exchange at once,
 										// so the current CyclicOut contents go out every cycle.
 										DP_V0_DataExchange	cmd_dxc = new DP_V0_DataExchange(profibusAddr, LocalAddr, CyclicOut);
-										DataIn = cmd_dxc;
+										DataOut = cmd_dxc;
 										sp.Write(cmd_dxc.ToByteArray());
 									}
 									else
