@@ -90,7 +90,7 @@ namespace ProfiMonitor
             this.tbNet.Size = new System.Drawing.Size(71, 20);
             this.tbNet.TabIndex = 1;
             // 
-            // tbQuailifer
+            // tbQualifier
             // 
             this.tbQualifier.Location = new System.Drawing.Point(2, 43);
             this.tbQualifier.Name = "tbQualifier";
